@@ -1,0 +1,11 @@
+namespace PesLegend
+{
+    public enum PesLevel
+    {
+        Beginner,
+        Ameteur,
+        Regular,
+        Professional,
+        TopPlayer
+    }
+}
