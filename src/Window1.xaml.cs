@@ -156,13 +156,14 @@ namespace PesLegend
             if (lst_save_games.SelectedIndex < 0) {
                 return;
             }
+            BinaryReader br = null;
             try {
                 MemoryStream ms = new MemoryStream();
                 BinaryWriter bw = new BinaryWriter(ms);
 
                 // If any attribute box fails to convert, the jump to "Error" happens before the
                 // file is reopened for writing, so the file keeps its old contents.
-                BinaryReader br = new BinaryReader(File.Open(((SaveFile)lst_save_games.SelectedItem).Path, FileMode.Open));
+                br = new BinaryReader(File.Open(((SaveFile)lst_save_games.SelectedItem).Path, FileMode.Open));
 
                 br.BaseStream.Position = 256;
                 bw.Write(br.ReadBytes(8));
@@ -208,6 +209,9 @@ namespace PesLegend
                 MessageBox.Show("Save Complete");
             }
             catch {
+                if (br != null) {
+                    br.Close();
+                }
                 MessageBox.Show("Error");
             }
         }
