@@ -137,18 +137,26 @@ namespace PesLegend
         private void btn_eksi_Click(object sender, RoutedEventArgs e)
         {
             for (int i = 1; i < 27; i++) {
-                int a = int.Parse(((TextBox)this.FindName("att_" + i.ToString())).Text) + 1;
-                a = a > 99 ? 99 : a ;
-                ((TextBox)this.FindName("att_" + i.ToString())).Text = a.ToString();
+                try {
+                    int a = int.Parse(((TextBox)this.FindName("att_" + i.ToString())).Text) + 1;
+                    a = a > 99 ? 99 : a ;
+                    ((TextBox)this.FindName("att_" + i.ToString())).Text = a.ToString();
+                }
+                catch {
+                }
             }
         }
         //plustaki
         private void btn_plus_Click(object sender, RoutedEventArgs e) {//ekrandan tıklama
             for (int i = 1; i < 27; i++)//koşullu dögü
             {
-                int a = int.Parse(((TextBox)this.FindName("att_" + i.ToString())).Text) - 1;
-                a = a < 0 ? 0 : a;
-                ((TextBox)this.FindName("att_" + i.ToString())).Text = a.ToString();
+                try {
+                    int a = int.Parse(((TextBox)this.FindName("att_" + i.ToString())).Text) - 1;
+                    a = a < 0 ? 0 : a;
+                    ((TextBox)this.FindName("att_" + i.ToString())).Text = a.ToString();
+                }
+                catch {
+                }
             }
         }
 
