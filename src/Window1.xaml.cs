@@ -182,14 +182,15 @@ namespace PesLegend
 
                 // Buffer offset N is file offset N+256, so 840534 is file offset 840790, the same
                 // attribute bytes GetData reads at 840676+46+68.
+                // GetData shows only the low seven bits; each byte keeps its stored top bit.
                 ms.Seek(840534, SeekOrigin.Begin);
                 for (int i = 1; i < 27; i++) {
-                    bw.Write(Convert.ToByte(((TextBox)this.FindName("att_" + i.ToString())).Text));
+                    bw.Write((byte)(Convert.ToByte(((TextBox)this.FindName("att_" + i.ToString())).Text) | (ms.GetBuffer()[ms.Position] & 128)));
                 }
-                // A second copy of the 26 attributes, written with the same values.
+                // A second copy of the 26 attributes, written the same way.
                 ms.Seek(3571810, SeekOrigin.Begin);
                 for (int i = 1; i < 27; i++) {
-                    bw.Write(Convert.ToByte(((TextBox)this.FindName("att_" + i.ToString())).Text));
+                    bw.Write((byte)(Convert.ToByte(((TextBox)this.FindName("att_" + i.ToString())).Text) | (ms.GetBuffer()[ms.Position] & 128)));
                 }
                 if (cmb_level.SelectedItem != null) {
                     // File offset 36421+256 = 36677, the level byte GetData reads.
