@@ -21,7 +21,7 @@ namespace PesLegend
 
             try {
                 lst_save_games.Items.Clear();
-                string[] tmp = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString() + @"\KONAMI\Pro Evolution Soccer 2009\save", "PES2009_BL??.bin");
+                string[] tmp = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\KONAMI\Pro Evolution Soccer 2009\save", "PES2009_BL??.bin");
                 foreach (string s in tmp) {
                     string name = s.Substring(s.IndexOf(@"PES2009_BL"));
                     lst_save_games.Items.Add(new SaveFile { Name = name, Path = s });
@@ -52,7 +52,7 @@ namespace PesLegend
         private void GetData(string path) {
             BinaryReader reader = new BinaryReader(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read));
             reader.BaseStream.Position = 840676;
-            string name = Encoding.ASCII.GetString(reader.ReadBytes(46)).Split(new char[] { char.Parse("\0") })[0];
+            string name = Encoding.ASCII.GetString(reader.ReadBytes(46)).Split(new char[] { '\0' })[0];
             lbl_name.Content = "Editing >> " + name;
             reader.ReadBytes(68);
             for (int i = 1; i < 27; i++) {
@@ -97,7 +97,7 @@ namespace PesLegend
                 int a = int.Parse(t.Text);
                 //75-yellow green 80-yellow 90 pink 95  - red 
                 t.Foreground = a < 75 ? Brushes.White : a < 80 ? Brushes.YellowGreen : a < 90 ? Brushes.Yellow : a < 95 ? Brushes.Pink : Brushes.Red;
-                int number = int.Parse(t.Name.Split(char.Parse("_"))[1]);
+                int number = int.Parse(t.Name.Split('_')[1]);
                 // The label with the same numeric suffix is coloured the same as its box.
                 Label l_t = (Label)this.FindName("lbl_" + number.ToString());
                 l_t.Foreground = a < 75 ? Brushes.White : a < 80 ? Brushes.YellowGreen : a < 90 ? Brushes.Yellow : a < 95 ? Brushes.Pink : Brushes.Red;
@@ -125,7 +125,7 @@ namespace PesLegend
 
                 // A two-digit entry moves focus to the next box and wraps from 26 to 1, because
                 // (26 % 26) + 1 = 1.
-                sayi = (int.Parse(((TextBox)sender).Name.Split(char.Parse("_"))[1]) % 26) + 1;
+                sayi = (int.Parse(((TextBox)sender).Name.Split('_')[1]) % 26) + 1;
                 
                 ((TextBox)this.FindName("att_" + sayi.ToString())).Focus();
             }
