@@ -21,8 +21,8 @@ namespace PesLegend
 
             try {
                 lst_save_games.Items.Clear();
-                string[] tmp = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\KONAMI\Pro Evolution Soccer 2009\save", "PES2009_BL??.bin");
-                foreach (string s in tmp) {
+                string[] files = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\KONAMI\Pro Evolution Soccer 2009\save", "PES2009_BL??.bin");
+                foreach (string s in files) {
                     string name = s.Substring(s.IndexOf(@"PES2009_BL"));
                     lst_save_games.Items.Add(new SaveFile { Name = name, Path = s });
                 }
