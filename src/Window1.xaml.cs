@@ -134,7 +134,7 @@ namespace PesLegend
         private void att_1_GotFocus(object sender, RoutedEventArgs e) {
             ((TextBox)sender).SelectAll();
         }
-        private void btn_eksi_Click(object sender, RoutedEventArgs e)
+        private void btn_plus_Click(object sender, RoutedEventArgs e)
         {
             for (int i = 1; i < 27; i++) {
                 try {
@@ -146,8 +146,8 @@ namespace PesLegend
                 }
             }
         }
-        //plustaki
-        private void btn_plus_Click(object sender, RoutedEventArgs e) {//ekrandan tıklama
+        //eksideki
+        private void btn_eksi_Click(object sender, RoutedEventArgs e) {//ekrandan tıklama
             for (int i = 1; i < 27; i++)//koşullu dögü
             {
                 try {
