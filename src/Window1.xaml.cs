@@ -66,7 +66,7 @@ namespace PesLegend
             reader.Close();
         }
         bool nonNumberEntered = false;
-        private void Window_KeyDown(object sender, KeyEventArgs e)
+        private void att_1_KeyDown(object sender, KeyEventArgs e)
         {
             nonNumberEntered = false;
 
@@ -107,7 +107,7 @@ namespace PesLegend
             }
         }
 
-        private void a_1_TextChanged(object sender, TextChangedEventArgs e) {//değişime bağlı olay
+        private void att_1_TextChanged(object sender, TextChangedEventArgs e) {//değişime bağlı olay
             try {//sayiya cevirebilirsen sayið
                 int a = int.Parse(((TextBox)sender).Text);
                 // Setting Text here raises TextChanged again, this time with a value in range.
